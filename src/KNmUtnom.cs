@@ -126,7 +126,7 @@ namespace KNmUtnomBD
 			else
 			{
 				pParams = new object[1];
-				pParams[0] = (object)Params;		
+				pParams[0] = Params;		
 			}
 			
 			try
@@ -326,13 +326,13 @@ namespace KNmUtnomBD
 			{
                 // A transport failure is returned as code 0 plus the error text instead of being
                 // thrown. InicializaServer relies on this when it reconnects.
-                p_data_out = (object)0;
+                p_data_out = 0;
 			    p_txtError = e.Message;
 			    return 0;
 			}
 			catch(TimeoutException e)
 			{
-                p_data_out = (object)0;
+                p_data_out = 0;
                 p_txtError = e.Message;
                 return 0;
 			}
