@@ -74,8 +74,7 @@ namespace KNmUtnomBD
 		{
 			try
 			{
-				object result;
-				result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				object result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 				// COM callers get DBNull instead of a null reference.
 				if(result==null)
 					return DBNull.Value;
@@ -131,8 +130,7 @@ namespace KNmUtnomBD
 			
 			try
 			{
-				object result;
-				result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pParams, ref OwnerData);
+				object result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref pParams, ref OwnerData);
 
 				// Callers always get "" back in Params, whatever the server returned through the
 				// ref array.
@@ -469,8 +467,7 @@ try
 {
 object[] DataIN = (object[])pDataIN;
 
-int ret = com.GenerarRMT(DataIN);
-return ret;
+return com.GenerarRMT(DataIN);
 }
 catch(System.ServiceModel.FaultException e)
 {
@@ -536,20 +533,18 @@ public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
 	    catch(CommunicationException)
 		{
 		    InicializaServer();
-            object[] DataIN1 = (object[]) pDataIN;
             object[] DataOUT;
 
-            int ret = com.EjecutarSQL(DataIN1, out DataOUT, out pStError);
+            int ret = com.EjecutarSQL((object[]) pDataIN, out DataOUT, out pStError);
             pDataOUT = DataOUT;
             return ret;
         }
         catch(TimeoutException)
 		{
             InicializaServer();
-            object[] DataIN1 = (object[]) pDataIN;
             object[] DataOUT;
 
-            int ret = com.EjecutarSQL(DataIN1, out DataOUT, out pStError);
+            int ret = com.EjecutarSQL((object[]) pDataIN, out DataOUT, out pStError);
             pDataOUT = DataOUT;
             return ret;
         }
