@@ -35,8 +35,8 @@ namespace KNmUtnomBD
 		/// Endpoint values from Set_Appserver, kept so InicializaServer can build a new channel
 		/// after a failure.
 		/// </summary>
-		string g_valueA;
-		string g_valueB;
+		string g_servidor;
+		string g_puerto;
 
         public KNmUtnom()
         {
@@ -51,7 +51,7 @@ namespace KNmUtnomBD
 		/// </summary>
 		private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
 
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
@@ -63,8 +63,8 @@ namespace KNmUtnomBD
 		public void Set_Appserver(string valueA, string valueB)
         {
             // Stored before the channel is created so later reconnects use the same endpoint.
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = valueA;
+            g_puerto = valueB;
 
             // Replaces the channel without closing the one it held before.
             com = new ServiceWrapper<KNmUtnomBD.ServiceReference.IAppServerService>(valueA, valueB).Channel;
