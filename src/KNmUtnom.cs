@@ -67,7 +67,7 @@ namespace KNmUtnomBD
             g_puerto = valueB;
 
             // Replaces the channel without closing the one it held before.
-            com = new ServiceWrapper<KNmUtnomBD.ServiceReference.IAppServerService>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IAppServerService>(valueA, valueB).Channel;
         }
 
 		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
